@@ -24,7 +24,7 @@ namespace PelriRia
         /// Fixed once, when the object is constructed.
         /// </summary>
         public string filename_time = DateTime.Now.ToString("yyyyMMddHHmm");
-        public string datetimesecondformt = "yyyy-MM-dd HH:mm:ff";
+        public string datetimesecondformt = "yyyy-MM-dd HH:mm:ss";
         public string dateformt = "yyyy-MM-dd";
         public string big5dateformt = "dd/MM/yyyy";
         public string datetimeformt = "yyyy-MM-dd HH:mm";
@@ -457,7 +457,7 @@ namespace PelriRia
                 DateTime dtime = DateTime.Now;
                 string filename = System.DateTime.Now.ToString("yyyyMMdd") + ".log";
 
-                filename = getLogPath() + "\\" + filename;
+                filename = Path.Combine(getLogPath(), filename);
                 try
                 {
                     string[] files = System.IO.Directory.GetFiles(getLogPath(), "*.log");

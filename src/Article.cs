@@ -82,7 +82,7 @@ namespace PelriRia
 
                 string datetime = HttpUtils.converToBig5(this.datetime);
 
-                this.dir = appConfig.getSavePath() + "\\" + this.datetime + "";
+                this.dir = Path.Combine(appConfig.getSavePath(), this.datetime);
                 if (!System.IO.Directory.Exists(dir)) System.IO.Directory.CreateDirectory(dir);
                 img = parsestring(jsonObj["img"]);
 
@@ -170,9 +170,9 @@ namespace PelriRia
             {
                 
                 //建立文檔目錄
-                this.dir = appConfig.getSavePath() + "\\" + datetime;
+                this.dir = Path.Combine(appConfig.getSavePath(), datetime);
                 if (!Directory.Exists(dir)) Directory.CreateDirectory(dir);
-                filename = dir + "\\"  + getArticleFileName(""+docid,signcode);
+                filename = Path.Combine(dir, getArticleFileName(""+docid,signcode));
                 if (!isInsideFolder(dir, filename))
                 {
                     this.msg = "Invalid file name: " + signcode;
@@ -262,7 +262,7 @@ namespace PelriRia
             this.isSuccess = false;
             this.msg = "";
             string filename = "";
-            string dir = appConfig.getSavePath() + "\\" + datetime + "";
+            string dir = Path.Combine(appConfig.getSavePath(), datetime);
 
             String html = "";
             //此文檔已經下載過，需要刪除原有xml文件，重新保存文件
@@ -295,7 +295,7 @@ namespace PelriRia
 
         public Boolean load(String dt,String docid,String signcode)
         {
-            String filePath = appConfig.getSavePath() + "\\" + dt + "\\" + getArticleFileName(docid,signcode);
+            String filePath = Path.Combine(appConfig.getSavePath(), dt, getArticleFileName(docid,signcode));
             return load(filePath);
         }
 
@@ -472,12 +472,12 @@ namespace PelriRia
         public static Boolean writeLastSignTime(string datetime, string signtime)
         {
             AppConfig appconfig = new AppConfig();
-            string folder = appconfig.getSavePath() + "\\" + datetime;
+            string folder = Path.Combine(appconfig.getSavePath(), datetime);
             
 
 
             if (!System.IO.Directory.Exists(folder)) return false;
-            string filePath = folder + "\\sign.dat";
+            string filePath = Path.Combine(folder, "sign.dat");
             System.IO.FileStream stream = null;
             System.IO.StreamWriter writer = null;
             try
@@ -518,10 +518,10 @@ namespace PelriRia
         public static string getLastSignTime(string datetime)
         {
             AppConfig appconfig = new AppConfig();
-            string folder = appconfig.getSavePath() + "\\" + datetime;
+            string folder = Path.Combine(appconfig.getSavePath(), datetime);
 
             if (!System.IO.Directory.Exists(folder)) return "";
-            string filePath = folder + "\\sign.dat";
+            string filePath = Path.Combine(folder, "sign.dat");
             System.IO.FileStream stream = null;
             System.IO.StreamReader reader = null;
             try

@@ -5,7 +5,6 @@ using System.IO;
 using System.Text;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using PelriRia.Properties;
 using System.Web;
 
 namespace PelriRia
@@ -122,7 +121,7 @@ namespace PelriRia
 
             AppConfig appConfig = new AppConfig();
 
-            string savepath = appConfig.getSavePath() + "\\" + datetime;
+            string savepath = Path.Combine(appConfig.getSavePath(), datetime);
             if (!Directory.Exists(savepath))
                 return result;
             string[] files = Directory.GetFiles(savepath, "*.xml");
@@ -174,7 +173,7 @@ namespace PelriRia
         {
             List<string> result = new List<string>();
             AppConfig appConfig = new AppConfig();
-            string savepath = appConfig.getSavePath() + "\\" + datetime;
+            string savepath = Path.Combine(appConfig.getSavePath(), datetime);
             if (!Directory.Exists(savepath))
                 return result;
             string[] files = Directory.GetFiles(savepath, "*.xml");
@@ -198,7 +197,7 @@ namespace PelriRia
             {
                 AppConfig appConfig = new AppConfig();
 
-                string savepath = appConfig.getSavePath() + "\\" + datetime;
+                string savepath = Path.Combine(appConfig.getSavePath(), datetime);
                 if (!Directory.Exists(savepath))
                     return true;
 
@@ -222,7 +221,7 @@ namespace PelriRia
             {
                 AppConfig appConfig = new AppConfig();
 
-                savepath = appConfig.getSavePath() + "\\" + datetime;
+                savepath = Path.Combine(appConfig.getSavePath(), datetime);
                 if (!Directory.Exists(savepath))
                     return true;
 
