@@ -115,6 +115,7 @@ namespace PelriRia
                                 oriImg = img.Replace(pic, filename);
                                 img = oriImg;
                                 pic = filename;
+                                smallPic(Path.Combine(dir, pic), Path.Combine(dir, "s" + pic), 170, 170);
                             }
 
                             picfilename = pic;
