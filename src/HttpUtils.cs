@@ -104,8 +104,7 @@ namespace PelriRia
                     return false;
 
                 }
-                parsejson(rtc);
-                return true;
+                return parsejson(rtc);
             }
             catch (Exception ex)
             {
