@@ -337,7 +337,7 @@ namespace PelriRia
                     result.Add(tmp);
                     htmlcon = htmlcon.Replace(tmp, tmp2);
 
-                    int k = htmlcon.IndexOf(">", j);
+                    int k = htmlcon.IndexOf(">", i);
                     int e1 = htmlcon.IndexOf("width=\"", i);
                     if (e1 >= 0)
                     {
