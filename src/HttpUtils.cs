@@ -327,7 +327,7 @@ namespace PelriRia
             {
 
                 i = htmlcon.IndexOf("src=\"/picpath");
-                j = htmlcon.IndexOf("\"", i + 13);
+                j = i < 0 ? -1 : htmlcon.IndexOf("\"", i + 13);
                 if (i >= 0 && j > i)
                 {
                     //找到最近的>
