@@ -91,7 +91,6 @@ namespace PelriRia
                 dgv_list.Columns.Add(header, header);
             dgv_list.Columns[0].HeaderText = "圖片";
             dgv_list.Columns[1].Width = 360;
-            dgv_list.RowTemplate.Height = 60;
             dgv_list.AllowUserToAddRows = false;
             dgv_list.ReadOnly = true;
             dgv_list.SelectionMode = DataGridViewSelectionMode.FullRowSelect;
