@@ -170,8 +170,8 @@ namespace PelriRia
                         messageView.Message("刪除目錄[" + day + "]", Color.Blue);
                 }
             }
-            loadDays();
             if (appConfig.isConfigFileExist) login();
+            loadDays();
         }
 
         private void openConfig()
