@@ -342,7 +342,7 @@ namespace PelriRia
                     if (e1 >= 0)
                     {
                         int e = htmlcon.IndexOf("px", e1);
-                        if (e < k && e1 > e - 12)
+                        if (e >= 0 && e < k && e1 > e - 12)
                         {
                             tmp = htmlcon.Substring(e1 + 7, e - e1 - 7);
                             htmlcon = htmlcon.Replace(tmp + "px", "800px");
@@ -351,7 +351,7 @@ namespace PelriRia
 
                 }
 
-            } while (i >= 0);
+            } while (i >= 0 && j > i);
 
 
             return result;

@@ -142,6 +142,12 @@ namespace PelriRia.Tests
             Assert.Equal("<p>甲</p><img src=\"one.png\" width=\"800px\"><p>乙</p><img src=\"two.jpg\">", httpUtils.htmlcon);
             Assert.Empty(httpUtils.parseHtmlPhotos("<p>沒有圖片的內容</p>"));
             Assert.Empty(httpUtils.parseHtmlPhotos("短內容"));
+
+            Assert.Equal(new List<string> { "/picpath/c/three.png" }, httpUtils.parseHtmlPhotos("<img src=\"/picpath/c/three.png\" width=\"400\">"));
+            Assert.Equal("<img src=\"three.png\" width=\"400\">", httpUtils.htmlcon);
+            System.Threading.Tasks.Task<List<string>> unclosed = System.Threading.Tasks.Task.Run(() => httpUtils.parseHtmlPhotos("<p>甲</p><img src=\"/picpath/d/four.png"));
+            Assert.True(unclosed.Wait(5000), "parseHtmlPhotos did not return");
+            Assert.Empty(unclosed.Result);
         }
     }
 }
