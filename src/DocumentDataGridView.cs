@@ -44,6 +44,8 @@ namespace PelriRia
             // empty rather than showing the previous list.
             lock (_syncRoot)
             {
+                foreach (DataGridViewRow row in dgv_list.Rows)
+                    if (row.Cells[0].Value is Image) ((Image)row.Cells[0].Value).Dispose();
                 dgv_list.Rows.Clear();
                 if (lists == null || lists.Count <= 0)
                     return;
@@ -66,9 +68,17 @@ namespace PelriRia
                             DataGridViewImageCell dgv_imageCell = new DataGridViewImageCell();
                             dgv_imageCell.ImageLayout = DataGridViewImageCellLayout.Zoom;
                             // Thumbnail path is dir + "/s" + picfilename, e.g. dir "d:/news" and
-                            // "123.jpg" give "d:/news/s123.jpg". A missing file throws out of the
-                            // loop, keeping the rows already added.
-                            Image img = Image.FromFile(article.dir + "/s" + article.picfilename);
+                            // "123.jpg" give "d:/news/s123.jpg". The picture is copied, so the file is
+                            // not held open; a missing or unreadable file leaves the cell empty.
+                            Image img = null;
+                            try
+                            {
+                                using (Image file = Image.FromFile(article.dir + "/s" + article.picfilename))
+                                    img = new Bitmap(file);
+                            }
+                            catch (Exception)
+                            {
+                            }
                             dgv_imageCell.Value = img;
                             dgvr.Cells.Add(dgv_imageCell);
                         }

@@ -86,6 +86,10 @@ namespace PelriRia.Tests
             Find<ListView>(form, "lv_days").Items[1].Selected = true;
             Assert.Empty(Titles(form));
             Assert.Contains("[" + Day(1) + "]沒有文檔匹配任何資料!", Messages(form));
+
+            File.Delete(Path.Combine(savePath, today, "spicture_2.jpg"));
+            Find<ListView>(form, "lv_days").Items[0].Selected = true;
+            Assert.Equal(new[] { "圖片二", "文字三" }, Titles(form));
         }
 
         [Fact]
