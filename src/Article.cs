@@ -359,13 +359,13 @@ namespace PelriRia
             html.Append("</head>");
             html.Append("<body style=\"margin:0;min-width:800px;width:100%;background:#fff;\">");
             html.Append("<div style=\"background:#fff;margin:0 30px;padding:15px;border-top:0px solid #ddd;\">");
-            html.Append("<div style=\"font-size:"+(appConfig.getFontsize()+4) +"pt;font-weight:bold;text-align:center\">" + this.title + "</div>");
-            html.Append("<div style=\"text-align:center;margin-top:10px;margin-bottom:5px\">" + this.outputnum + "&nbsp;&nbsp;&nbsp;&nbsp;" + this.columnname + "&nbsp;&nbsp;&nbsp;&nbsp;" + this.signtime + "</div>");
+            html.Append("<div style=\"font-size:"+(appConfig.getFontsize()+4) +"pt;font-weight:bold;text-align:center\">" + System.Web.HttpUtility.HtmlEncode(this.title) + "</div>");
+            html.Append("<div style=\"text-align:center;margin-top:10px;margin-bottom:5px\">" + System.Web.HttpUtility.HtmlEncode(this.outputnum) + "&nbsp;&nbsp;&nbsp;&nbsp;" + System.Web.HttpUtility.HtmlEncode(this.columnname) + "&nbsp;&nbsp;&nbsp;&nbsp;" + System.Web.HttpUtility.HtmlEncode(this.signtime) + "</div>");
             
             if (this.img != null && this.img.Trim().Length > 10)
             {
                 html.Append("<div id=\"picid\" style=\"text-align:center;margin-top:15px\">");
-                html.Append("<img src='"+this.dir+"/"+picfilename + "' width=600 />");
+                html.Append("<img src='"+System.Web.HttpUtility.HtmlEncode(this.dir+"/"+picfilename) + "' width=600 />");
                 html.Append("</div>");
             }
             html.Append("<div id=\"contentid\" style=\"font-size:" + (appConfig.getFontsize()+4) +"px;line-height:200%;margin-top:30px;\">" + this.content.Replace("\n", "<br/>") + "</div>");
@@ -659,17 +659,18 @@ namespace PelriRia
             for (int i = 0; i < lists.Count; i++)
             {
                 Article article = lists[i];
+                string signcode = System.Web.HttpUtility.HtmlEncode(System.Web.HttpUtility.JavaScriptStringEncode(article.signcode));
                 indexHtml.Append("<div class='imageContainer'>");
                 indexHtml.Append("<div class='imageTitle'>"
-                     +"<a href='#' onclick='javascript:openDocument(\"" + article.signcode + "\",\""+article.docid+"\")'"
-                    + " style='font-size:14px;text-decoration: none;'>" + article.title +  "</a></div>");
+                     +"<a href='#' onclick='javascript:openDocument(\"" + signcode + "\",\""+article.docid+"\")'"
+                    + " style='font-size:14px;text-decoration: none;'>" + System.Web.HttpUtility.HtmlEncode(article.title) +  "</a></div>");
                 indexHtml.Append("<div class='imageItem'>");
                 if ( article.picfilename.Length>10)
                 {
                     indexHtml.Append("<div class='imageObj'><div>" +
-                        "<a href='#' onclick='javascript:openDocument(\"" + article.signcode + "\",\"" + article.docid + "\")'"
+                        "<a href='#' onclick='javascript:openDocument(\"" + signcode + "\",\"" + article.docid + "\")'"
                         + " style='text-decoration: none;'>" +
-                    "<img src='s" + article.picfilename + "'  />" +
+                    "<img src='s" + System.Web.HttpUtility.HtmlEncode(article.picfilename) + "'  />" +
                      "</a></div></div>");
                 }
                 else
@@ -680,8 +681,8 @@ namespace PelriRia
                     indexHtml.Append("<div class='imageObj'><div style='padding:10px;font-size:12px;overflow:hidden;line-height:200%'>" + con + "</div></div>");
                 }
                 indexHtml.Append("</div>");
-                indexHtml.Append("<div class='imageTitle' style='font-size:14px;height:18px;text-align:left'>&nbsp;&nbsp;" + article.signtime + "</div>");
-                indexHtml.Append("<div class='imageTitle' style='font-size:14px;height:18px;text-align:left'>&nbsp;&nbsp;" + article.outputnum + "&nbsp;&nbsp;&nbsp;&nbsp;" + article.columnname + "</div>");       
+                indexHtml.Append("<div class='imageTitle' style='font-size:14px;height:18px;text-align:left'>&nbsp;&nbsp;" + System.Web.HttpUtility.HtmlEncode(article.signtime) + "</div>");
+                indexHtml.Append("<div class='imageTitle' style='font-size:14px;height:18px;text-align:left'>&nbsp;&nbsp;" + System.Web.HttpUtility.HtmlEncode(article.outputnum) + "&nbsp;&nbsp;&nbsp;&nbsp;" + System.Web.HttpUtility.HtmlEncode(article.columnname) + "</div>");       
                 indexHtml.Append("</div>");
             }
             indexHtml.Append(body_tail);

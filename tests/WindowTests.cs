@@ -110,6 +110,11 @@ namespace PelriRia.Tests
         [Fact]
         public void ThePicturePageListsTheArticlesAndOpensThemThroughOpenWeb()
         {
+            Article marked = new Article(null);
+            marked.docid = 5;
+            marked.signcode = "SC'5";
+            marked.title = "<b>五</b>";
+            Assert.True(marked.save(today));
             MainForm form = StartWithArticles();
             Click(form, "show");
 
@@ -120,10 +125,15 @@ namespace PelriRia.Tests
             Assert.Contains("<img src='spicture_2.jpg'", html);
             Assert.Contains("openDocument(\"SC2\",\"2\")", html);
             Assert.Contains("window.external.openWeb(docid,signcode,\"" + today + "\")", html);
+            Assert.Contains("openDocument(\"SC\\u00275\",\"5\")", html);
+            Assert.Contains(">&lt;b&gt;五&lt;/b&gt;</a>", html);
+            Assert.DoesNotContain("SC'5", html);
 
             Assert.Same(form, Find<WebBrowser>(form, "wb_article").ObjectForScripting);
             form.openWeb("1", "SC1", today);
             Assert.Contains(">文字一</div>", File.ReadAllText(Path.Combine(savePath, today, "SC1_1.html")));
+            form.openWeb("5", "SC'5", today);
+            Assert.Contains(">&lt;b&gt;五&lt;/b&gt;</div>", File.ReadAllText(Path.Combine(savePath, today, "SC'5_5.html")));
         }
 
         [Fact]
