@@ -591,9 +591,11 @@ namespace PelriRia
 
         private bool smallPic(string oldfile, string newfile, int h, int w)
         {
+            System.Drawing.Image imgUpload = null;
+            System.Drawing.Image imgNail = null;
             try
             {
-                System.Drawing.Image imgUpload = System.Drawing.Image.FromFile(oldfile);
+                imgUpload = System.Drawing.Image.FromFile(oldfile);
                 System.Drawing.Image.GetThumbnailImageAbort callb = new System.Drawing.Image.GetThumbnailImageAbort(ThumbnailCallback);
 
                 int oldheight = imgUpload.Height;   //원본이미지 높이
@@ -614,12 +616,12 @@ namespace PelriRia
                 }
                 else
                 {
-                    newheight = (int)(oldheight / mpyrate);
-                    newwidth = (int)(oldwidth / mpyrate);
+                    newheight = Math.Max(1, (int)(oldheight / mpyrate));
+                    newwidth = Math.Max(1, (int)(oldwidth / mpyrate));
                 }
 
                 // 섬네일 이미지 생성
-                System.Drawing.Image imgNail = imgUpload.GetThumbnailImage(newwidth, newheight, callb, System.IntPtr.Zero);
+                imgNail = imgUpload.GetThumbnailImage(newwidth, newheight, callb, System.IntPtr.Zero);
 
                 imgNail.Save(newfile, System.Drawing.Imaging.ImageFormat.Jpeg);
 
@@ -629,6 +631,8 @@ namespace PelriRia
             }
             catch (Exception)
             {
+                if (imgUpload != null) imgUpload.Dispose();
+                if (imgNail != null) imgNail.Dispose();
                 return false;
             }
         }

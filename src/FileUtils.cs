@@ -15,16 +15,18 @@ namespace PelriRia
         /// </summary>
         public void smallPic(string oldfile,string newfile, int h, int w)
         {
+            System.Drawing.Image img = null;
+            System.Drawing.Image generateimage = null;
             try
             {
-                System.Drawing.Image img = System.Drawing.Image.FromFile(oldfile);
+                img = System.Drawing.Image.FromFile(oldfile);
                 System.Drawing.Image.GetThumbnailImageAbort callback = new System.Drawing.Image.GetThumbnailImageAbort(ThumbnailCallback);
                 int old_h = img.Height;
                 int old_w = img.Width;
                 int new_h=0;
                 int new_w=0;
                 // Example: 300x100 into w=200, h=150 gives scales 0.67 and 1.5, so the result is
-                // 200x66 after truncation.
+                // 200x66 after truncation. A side that truncates to 0 is kept at 1 pixel.
                 double scale1 = old_h * 1.0 / h;
                 double scale2 = old_w * 1.0 / w;
                 double maxscale = scale1 > scale2 ? scale1 : scale2;
@@ -35,10 +37,10 @@ namespace PelriRia
                 }
                 else
                 {
-                    new_h =(int)( old_h / maxscale);
-                    new_w = (int)(old_w / maxscale);
+                    new_h = Math.Max(1, (int)( old_h / maxscale));
+                    new_w = Math.Max(1, (int)(old_w / maxscale));
                 }
-                System.Drawing.Image generateimage = img.GetThumbnailImage(new_w,new_h, callback, IntPtr.Zero);
+                generateimage = img.GetThumbnailImage(new_w,new_h, callback, IntPtr.Zero);
                 generateimage.Save(newfile, System.Drawing.Imaging.ImageFormat.Jpeg);
 
                 img.Dispose();
@@ -46,6 +48,8 @@ namespace PelriRia
             }
             catch (Exception e)
             {
+                if (img != null) img.Dispose();
+                if (generateimage != null) generateimage.Dispose();
                 File.Copy(oldfile, newfile, true);
             }
         }
@@ -61,18 +65,20 @@ namespace PelriRia
         /// </summary>
         public string convertJPEG(string oldfile)
         {
+            System.Drawing.Image img = null;
             try
             {
                 string fileName=Path.GetFileNameWithoutExtension(oldfile)+".jpg";
                 string directory=Path.GetDirectoryName(oldfile);
                 string newfile = Path.Combine(directory,fileName);
-                System.Drawing.Image img = System.Drawing.Image.FromFile(oldfile);
+                img = System.Drawing.Image.FromFile(oldfile);
                 img.Save(newfile, System.Drawing.Imaging.ImageFormat.Jpeg);
                 img.Dispose();
                 return fileName;
             }
             catch (Exception e)
             {
+                if (img != null) img.Dispose();
                 return oldfile;
             }
         }
