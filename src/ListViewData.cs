@@ -20,13 +20,14 @@ namespace PelriRia
 
                 if (lists[i].img.Length > 0 && lists[i].picfilename.Length > 0)
                 {
-                    photos.Images.Add(Image.FromFile(lists[i].dir + "/" + lists[i].picfilename));
+                    using (Image image = Image.FromFile(lists[i].dir + "/" + lists[i].picfilename))
+                        photos.Images.Add(new Bitmap(image));
 
                     listViewDelegate.AddListViewItem(lists[i].title, photos.Images.Count - 1);
                 }
                 else
                 {
-                    listViewDelegate.AddListViewItem(lists[i].title,0);
+                    listViewDelegate.AddListViewItem(lists[i].title,-1);
                 }
             }
 
