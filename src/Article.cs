@@ -237,7 +237,7 @@ namespace PelriRia
 
                         //保存書面XML
                         doc.Save(filename);
-                        filename = filename.Replace(".xml", ".ok");
+                        filename = Path.ChangeExtension(filename, ".ok");
                         createOkFile(filename);
 
                         return true;
@@ -276,7 +276,7 @@ namespace PelriRia
                 if (File.Exists(filename))  {
                     File.Delete(filename);
                 }
-                filename = filename.Replace("xml", "ok");
+                filename = Path.ChangeExtension(filename, ".ok");
                 if (File.Exists(filename))
                 {
                     File.Delete(filename);
