@@ -490,6 +490,7 @@ namespace PelriRia
                 sw.Dispose();
                 fs.Close();
                 fs.Dispose();
+                return true;
             }
             catch (Exception ex)
             {
@@ -512,7 +513,6 @@ namespace PelriRia
                 {
                 }
             }
-            // Returns false on success as well as on failure.
             return false;
 
 
