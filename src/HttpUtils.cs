@@ -426,7 +426,7 @@ namespace PelriRia
                 if (rtc.Equals("error"))
                 {
                     mv.Message("獲取稿件列表出錯，url：" + url, System.Drawing.Color.Red);
-                    mv.Message("出錯信息：" + rtc, System.Drawing.Color.Red);
+                    mv.Message("出錯信息：" + msg, System.Drawing.Color.Red);
                     return false;
 
                 }
@@ -505,6 +505,7 @@ namespace PelriRia
         {
 
             msg = "";
+            HttpWebResponse webresponse = null;
             try
             {
                 HttpWebRequest webrequest = (HttpWebRequest)HttpWebRequest.Create(url);
@@ -515,7 +516,7 @@ namespace PelriRia
 
 
                 webrequest.AutomaticDecompression = DecompressionMethods.GZip;
-                HttpWebResponse webresponse = (HttpWebResponse)webrequest.GetResponse();
+                webresponse = (HttpWebResponse)webrequest.GetResponse();
                 Stream responseStream = webresponse.GetResponseStream();
 
 
@@ -541,7 +542,7 @@ namespace PelriRia
             }
             catch (Exception ex)
             {
-
+                if (webresponse != null) webresponse.Close();
                 msg = ex.Message;
                 return "error";
             }
