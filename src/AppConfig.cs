@@ -24,10 +24,10 @@ namespace PelriRia
         /// Fixed once, when the object is constructed.
         /// </summary>
         public string filename_time = DateTime.Now.ToString("yyyyMMddHHmm");
-        public string datetimesecondformt = "yyyy-MM-dd HH:mm:ss";
-        public string dateformt = "yyyy-MM-dd";
-        public string big5dateformt = "dd/MM/yyyy";
-        public string datetimeformt = "yyyy-MM-dd HH:mm";
+        public string datetimesecondformat = "yyyy-MM-dd HH:mm:ss";
+        public string dateformat = "yyyy-MM-dd";
+        public string big5dateformat = "dd/MM/yyyy";
+        public string datetimeformat = "yyyy-MM-dd HH:mm";
         public string datapath = @"d:\hkcna";
         private string configFileName =@"d:\hkcna\app.config";
         private string siteurl = "http://www.newsagency.example";
@@ -484,7 +484,7 @@ namespace PelriRia
                 // Append creates the file if it is absent, giving one file per day.
                 fs = new FileStream(filename, FileMode.Append);
                 sw = new StreamWriter(fs, UTF8);
-                string _message = " [" + System.DateTime.Now.ToString(datetimesecondformt) + "] ";
+                string _message = " [" + System.DateTime.Now.ToString(datetimesecondformat) + "] ";
                 sw.WriteLine(_message + message);
                 sw.Close();
                 sw.Dispose();

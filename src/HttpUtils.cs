@@ -256,18 +256,18 @@ namespace PelriRia
             List<string> result = new List<string>();
 
             System.Globalization.DateTimeFormatInfo dateformat = new System.Globalization.DateTimeFormatInfo();
-            dateformat.ShortDatePattern = appConfig.dateformt;
+            dateformat.ShortDatePattern = appConfig.dateformat;
             DateTime tmpDatetime = Convert.ToDateTime(datetime, dateformat);
             TimeSpan sp = System.DateTime.Now - tmpDatetime;
 
-            string nowdatetime = System.DateTime.Now.ToString(appConfig.dateformt);
+            string nowdatetime = System.DateTime.Now.ToString(appConfig.dateformat);
             result.Add(datetime);
             if (datetime.CompareTo(nowdatetime) < 0)
             {
                 for (int j = 1; j <= sp.Days; j++)
                 {
 
-                    string d = tmpDatetime.AddDays(j).ToString(appConfig.dateformt);
+                    string d = tmpDatetime.AddDays(j).ToString(appConfig.dateformat);
                     if (d.CompareTo(nowdatetime) > 0)
                     {
                         continue;
@@ -298,7 +298,7 @@ namespace PelriRia
 
             string[] dictorys = Directory.GetDirectories(savepath);
             DateTime datetime=System.DateTime.Now.AddDays(-1*days);
-            string nowdatetime = datetime.ToString(appConfig.dateformt);
+            string nowdatetime = datetime.ToString(appConfig.dateformat);
             for (int i = 0; i < dictorys.Length; i++)
             {
                 string d = Path.GetFileName(dictorys[i]);

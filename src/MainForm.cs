@@ -184,7 +184,7 @@ namespace PelriRia
         private void loadDays()
         {
             listViewDelegate.Clear();
-            foreach (string day in HttpUtils.loadDateTime(DateTime.Now.AddDays(-appConfig.getListdays()).ToString(appConfig.dateformt)))
+            foreach (string day in HttpUtils.loadDateTime(DateTime.Now.AddDays(-appConfig.getListdays()).ToString(appConfig.dateformat)))
                 listViewDelegate.AddListViewItem(day);
             if (lv_days.Items.Count > 0) lv_days.Items[0].Selected = true;
         }
@@ -265,7 +265,7 @@ namespace PelriRia
         {
             DateTime date;
             string text = tb_search_date.Text.Trim();
-            if (!DateTime.TryParseExact(text, appConfig.big5dateformt, CultureInfo.InvariantCulture, DateTimeStyles.None, out date))
+            if (!DateTime.TryParseExact(text, appConfig.big5dateformat, CultureInfo.InvariantCulture, DateTimeStyles.None, out date))
             {
                 MessageBoxEx.ShowError(this, stringResource.GetString("dateerror"));
                 return;
@@ -322,7 +322,7 @@ namespace PelriRia
 
         private void runDownload()
         {
-            startDownload(HttpUtils.loadDateTime(DateTime.Now.AddDays(1 - appConfig.getDowndays()).ToString(appConfig.dateformt)));
+            startDownload(HttpUtils.loadDateTime(DateTime.Now.AddDays(1 - appConfig.getDowndays()).ToString(appConfig.dateformat)));
         }
 
         private void startDownload(List<string> days)
