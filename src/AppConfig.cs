@@ -57,18 +57,18 @@ namespace PelriRia
         {
             get
             {
-                string _wait = "";
+                string _value = "";
                 try
                 {
                     // getValue returns null for a missing key, so ToLower throws and is caught. A
                     // missing key therefore reads as false, and the check ignores case.
-                    _wait = getValue("debug").ToLower();
+                    _value = getValue("debug").ToLower();
                 }
                 catch (Exception)
                 {
                 }
-                if (string.IsNullOrEmpty(_wait)) _wait = "false";
-                if (_wait.Equals("true"))
+                if (string.IsNullOrEmpty(_value)) _value = "false";
+                if (_value.Equals("true"))
                     return true;
                 else
                     return false;
@@ -85,19 +85,19 @@ namespace PelriRia
                     return true;
                 else
                 {
-                    // A missing key makes ToLower throw before the assignment, so _wait keeps
+                    // A missing key makes ToLower throw before the assignment, so _value keeps
                     // "true" and auto-download defaults on. Only a present but empty element reads
                     // as false.
-                    string _wait = "true";
+                    string _value = "true";
                     try
                     {
-                        _wait = getValue("autodown").ToLower();
+                        _value = getValue("autodown").ToLower();
                     }
                     catch (Exception)
                     {
                     }
-                    if (string.IsNullOrEmpty(_wait)) _wait = "false";
-                    if (_wait.Equals("true"))
+                    if (string.IsNullOrEmpty(_value)) _value = "false";
+                    if (_value.Equals("true"))
                         return true;
                     else
                         return false;
@@ -108,17 +108,17 @@ namespace PelriRia
         {
             get
             {
-                string _wait = "";
+                string _value = "";
                 try
                 {
-                    _wait = getValue("autodelete").ToLower();
+                    _value = getValue("autodelete").ToLower();
                 }
                 catch (Exception)
                 {
                 }
                 // A missing or empty autodelete value counts as true.
-                if (string.IsNullOrEmpty(_wait)) _wait = "true";
-                if (_wait.Equals("true"))
+                if (string.IsNullOrEmpty(_value)) _value = "true";
+                if (_value.Equals("true"))
                     return true;
                 else
                     return false;
@@ -295,9 +295,9 @@ namespace PelriRia
             else
                 return _value;
         }
-        public void setUsername(string path)
+        public void setUsername(string _value)
         {
-            this.setValue("username", path);
+            this.setValue("username", _value);
         }
         public string getLang()
         {
@@ -338,8 +338,8 @@ namespace PelriRia
             else
                 return int.Parse(_value);
         }
-        public void setListdays(string path) {
-            this.setValue("listdays", path);
+        public void setListdays(string _value) {
+            this.setValue("listdays", _value);
         }
 
         public int getFontsize()
@@ -352,9 +352,9 @@ namespace PelriRia
             else
                 return int.Parse(_value);
         }
-        public void setFontsize(string path)
+        public void setFontsize(string _value)
         {
-            this.setValue("fontsize", path);
+            this.setValue("fontsize", _value);
         }
 
         public int getDowndays()
@@ -367,8 +367,8 @@ namespace PelriRia
             else
                 return int.Parse(_value);
         }
-        public void setDowndays(string path) {
-            this.setValue("downdays", path);
+        public void setDowndays(string _value) {
+            this.setValue("downdays", _value);
         }
         
         public string getPassword()
@@ -381,8 +381,8 @@ namespace PelriRia
             else
                 return _value;
         }
-        public void setPassword(string path) {
-            this.setValue("password", path);
+        public void setPassword(string _value) {
+            this.setValue("password", _value);
         }
         
         public string getUrl()
@@ -395,8 +395,8 @@ namespace PelriRia
             else
                 return _value;
         }
-        public void setUrl(string path) {
-            this.setValue("server", path);
+        public void setUrl(string _value) {
+            this.setValue("server", _value);
         }
         private string getPath()
         {
@@ -454,7 +454,6 @@ namespace PelriRia
             try
             {
 
-                DateTime dtime = DateTime.Now;
                 string filename = System.DateTime.Now.ToString("yyyyMMdd") + ".log";
 
                 filename = Path.Combine(getLogPath(), filename);
@@ -474,9 +473,8 @@ namespace PelriRia
                         }
                     }
                 }
-                catch (Exception ex)
+                catch (Exception)
                 {
-                     string aa=ex.Message;
                 }
  
                 // No byte-order mark is written, even when a new daily file is created.
