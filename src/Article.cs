@@ -80,7 +80,7 @@ namespace PelriRia
                 this.columnid = parseint(jsonObj["column"]);
                 this.typeid = parseint(jsonObj["type"]);
 
-                string datetime = HttpUtils.converToBig5(this.datetime);
+                string datetime = HttpUtils.convertToBig5(this.datetime);
 
                 this.dir = Path.Combine(appConfig.getSavePath(), this.datetime);
                 if (!System.IO.Directory.Exists(dir)) System.IO.Directory.CreateDirectory(dir);

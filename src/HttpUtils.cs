@@ -13,7 +13,7 @@ namespace PelriRia
     {
         object requestEncoding;
         string ip = "http://www.sample-host.example";
-        public string tokent = "";
+        public string token = "";
         public string msg = "";
         public string returnValue = "";
         String url = "";
@@ -212,7 +212,7 @@ namespace PelriRia
 
         }
 
-        public static bool deleteDiretory(string datetime,MessageView mv)
+        public static bool deleteDirectory(string datetime,MessageView mv)
         {
 
             string savepath = "";
@@ -288,7 +288,7 @@ namespace PelriRia
         //刪除 指定日期前-datetimes
         //路徑形式 xx/datetimes
         //</summary>
-        public static List<string> loadDateTimeDirectorys(int days)
+        public static List<string> loadDateTimeDirectories(int days)
         {
             List<string> result = new List<string>();
             AppConfig appConfig = new AppConfig();
@@ -296,15 +296,15 @@ namespace PelriRia
             if (!Directory.Exists(savepath))
                 return result;
 
-            string[] dictorys = Directory.GetDirectories(savepath);
+            string[] directories = Directory.GetDirectories(savepath);
             DateTime datetime=System.DateTime.Now.AddDays(-1*days);
             string nowdatetime = datetime.ToString(appConfig.dateformat);
-            for (int i = 0; i < dictorys.Length; i++)
+            for (int i = 0; i < directories.Length; i++)
             {
-                string d = Path.GetFileName(dictorys[i]);
+                string d = Path.GetFileName(directories[i]);
                 if (d.CompareTo(nowdatetime) < 0)
                 {
-                    result.Add(dictorys[i]);
+                    result.Add(directories[i]);
                     continue;
 
                 }
@@ -551,9 +551,7 @@ namespace PelriRia
 
         private string urlencode(string str)
         {
-            String tmp=System.Web.HttpUtility.UrlEncode(str,Encoding.GetEncoding("UTF-8"));
-         
-            return tmp;
+            return System.Web.HttpUtility.UrlEncode(str,Encoding.GetEncoding("UTF-8"));
 
         }
 
@@ -614,13 +612,13 @@ namespace PelriRia
         }
 
         //转换大五碼
-        public static string converToBig5(string datetime)
+        public static string convertToBig5(string datetime)
         {
             return datetime;
         }
 
         //转换大陸碼
-        public static string converToGbk(string datetime)
+        public static string convertToGbk(string datetime)
         {
             if (string.IsNullOrEmpty(datetime) || datetime.Trim().Length < 10)
                 return datetime;

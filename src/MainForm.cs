@@ -163,10 +163,10 @@ namespace PelriRia
             if (!appConfig.isConfigFileExist) openConfig();
             if (appConfig.isAutoDelete)
             {
-                foreach (string folder in HttpUtils.loadDateTimeDirectorys(appConfig.getListdays()))
+                foreach (string folder in HttpUtils.loadDateTimeDirectories(appConfig.getListdays()))
                 {
                     string day = Path.GetFileName(folder);
-                    if (HttpUtils.deleteDiretory(day, messageView))
+                    if (HttpUtils.deleteDirectory(day, messageView))
                         messageView.Message("刪除目錄[" + day + "]", Color.Blue);
                 }
             }
@@ -270,7 +270,7 @@ namespace PelriRia
                 MessageBoxEx.ShowError(this, stringResource.GetString("dateerror"));
                 return;
             }
-            string day = HttpUtils.converToGbk(text);
+            string day = HttpUtils.convertToGbk(text);
             listViewDelegate.AddListViewItem(day);
             foreach (ListViewItem item in lv_days.Items)
                 item.Selected = item.Text.Equals(day);

@@ -128,9 +128,9 @@ namespace PelriRia.Tests
             Assert.Equal(new List<string> { Day(2), Day(1), today }, HttpUtils.loadDateTime(Day(2)));
             Assert.Equal(new List<string> { today }, HttpUtils.loadDateTime(today));
             foreach (int daysAgo in new[] { 0, 5, 6, 40 }) Directory.CreateDirectory(Path.Combine(savePath, Day(daysAgo)));
-            Assert.Equal(new[] { Day(40), Day(6) }, HttpUtils.loadDateTimeDirectorys(5).Select(Path.GetFileName).OrderBy(d => d));
-            Assert.Equal("2026-12-14", HttpUtils.converToGbk("14/12/2026"));
-            Assert.Equal("14/12", HttpUtils.converToGbk("14/12"));
+            Assert.Equal(new[] { Day(40), Day(6) }, HttpUtils.loadDateTimeDirectories(5).Select(Path.GetFileName).OrderBy(d => d));
+            Assert.Equal("2026-12-14", HttpUtils.convertToGbk("14/12/2026"));
+            Assert.Equal("14/12", HttpUtils.convertToGbk("14/12"));
         }
 
         [Fact]
