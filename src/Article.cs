@@ -93,7 +93,6 @@ namespace PelriRia
 
                     try
                     {
-                        String oriImg = img;
                         String bigimg = img.Replace("small", "big");
                         String pic = Path.GetFileName(img);
                         if (!pic.ToLower().EndsWith("mp4"))
@@ -112,8 +111,7 @@ namespace PelriRia
                             {
                                 FileUtils fileUtils = new FileUtils();
                                 String filename = fileUtils.convertJPEG(Path.Combine(dir, pic));
-                                oriImg = img.Replace(pic, filename);
-                                img = oriImg;
+                                img = img.Replace(pic, filename);
                                 pic = filename;
                                 smallPic(Path.Combine(dir, pic), Path.Combine(dir, "s" + pic), 170, 170);
                             }
@@ -190,43 +188,43 @@ namespace PelriRia
                     XmlNode node = doc.SelectSingleNode("Doc");
                     if ( node != null )
                     {
-                        XmlNode nodetitle = doc.CreateElement("title");
-                        nodetitle.InnerText = this.title;
-                        node.AppendChild(nodetitle);
-                        nodetitle = doc.CreateElement("content");
-                        nodetitle.InnerText = this.content;
-                        node.AppendChild(nodetitle);
-                        nodetitle = doc.CreateElement("docid");
-                        nodetitle.InnerText = this.docid + "";
-                        node.AppendChild(nodetitle);
-                        nodetitle = doc.CreateElement("columnname");
-                        nodetitle.InnerText = this.columnname;
-                        node.AppendChild(nodetitle);
-                        nodetitle = doc.CreateElement("outputnum");
-                        nodetitle.InnerText = this.outputnum;
-                        node.AppendChild(nodetitle);
-                        nodetitle = doc.CreateElement("signcode");
-                        nodetitle.InnerText = this.signcode;
-                        node.AppendChild(nodetitle);
-                        nodetitle = doc.CreateElement("column");
-                        nodetitle.InnerText = this.columnid + "";
-                        node.AppendChild(nodetitle);
-                        nodetitle = doc.CreateElement("author");
-                        nodetitle.InnerText = this.author;
-                        node.AppendChild(nodetitle);
-                        nodetitle = doc.CreateElement("signtime");
-                        nodetitle.InnerText = this.signtime;
-                        node.AppendChild(nodetitle);
-                        nodetitle = doc.CreateElement("datetime");
-                        nodetitle.InnerText = this.datetime;
-                        node.AppendChild(nodetitle);
-                        nodetitle = doc.CreateElement("type");
-                        nodetitle.InnerText = this.typeid+"";
-                        node.AppendChild(nodetitle);
+                        XmlNode element = doc.CreateElement("title");
+                        element.InnerText = this.title;
+                        node.AppendChild(element);
+                        element = doc.CreateElement("content");
+                        element.InnerText = this.content;
+                        node.AppendChild(element);
+                        element = doc.CreateElement("docid");
+                        element.InnerText = this.docid + "";
+                        node.AppendChild(element);
+                        element = doc.CreateElement("columnname");
+                        element.InnerText = this.columnname;
+                        node.AppendChild(element);
+                        element = doc.CreateElement("outputnum");
+                        element.InnerText = this.outputnum;
+                        node.AppendChild(element);
+                        element = doc.CreateElement("signcode");
+                        element.InnerText = this.signcode;
+                        node.AppendChild(element);
+                        element = doc.CreateElement("column");
+                        element.InnerText = this.columnid + "";
+                        node.AppendChild(element);
+                        element = doc.CreateElement("author");
+                        element.InnerText = this.author;
+                        node.AppendChild(element);
+                        element = doc.CreateElement("signtime");
+                        element.InnerText = this.signtime;
+                        node.AppendChild(element);
+                        element = doc.CreateElement("datetime");
+                        element.InnerText = this.datetime;
+                        node.AppendChild(element);
+                        element = doc.CreateElement("type");
+                        element.InnerText = this.typeid+"";
+                        node.AppendChild(element);
                         //新增圖片名字屬性
-                        nodetitle = doc.CreateElement("picfilename");
-                        nodetitle.InnerText = this.picfilename ?? "";
-                        node.AppendChild(nodetitle);
+                        element = doc.CreateElement("picfilename");
+                        element.InnerText = this.picfilename ?? "";
+                        node.AppendChild(element);
 
                         if (this.img.Trim().Length > 10)
                         {
@@ -265,7 +263,6 @@ namespace PelriRia
             string filename = "";
             string dir = Path.Combine(appConfig.getSavePath(), datetime);
 
-            String html = "";
             //此文檔已經下載過，需要刪除原有xml文件，重新保存文件
             String[] fileNames = System.IO.Directory.GetFiles(dir, "*_" + docid + ".xml");
             if (fileNames.Length == 0) return true;
@@ -315,8 +312,8 @@ namespace PelriRia
                 this.dir = System.IO.Path.GetDirectoryName(filename);
                 System.Xml.XmlDocument doc = new System.Xml.XmlDocument();
                 doc.Load(filename);
-                XmlNode roodNode = doc.SelectSingleNode("Doc");
-                XmlNodeList nodes = roodNode.ChildNodes;
+                XmlNode rootNode = doc.SelectSingleNode("Doc");
+                XmlNodeList nodes = rootNode.ChildNodes;
                 for (int i = 0; i < nodes.Count; i++)
                 {
                     XmlNode node = nodes.Item(i);
@@ -596,7 +593,7 @@ namespace PelriRia
             try
             {
                 imgUpload = System.Drawing.Image.FromFile(oldfile);
-                System.Drawing.Image.GetThumbnailImageAbort callb = new System.Drawing.Image.GetThumbnailImageAbort(ThumbnailCallback);
+                System.Drawing.Image.GetThumbnailImageAbort callback = new System.Drawing.Image.GetThumbnailImageAbort(ThumbnailCallback);
 
                 int oldheight = imgUpload.Height;   //원본이미지 높이
                 int oldwidth = imgUpload.Width;     //원본이미지 넓이
@@ -607,21 +604,21 @@ namespace PelriRia
 
                 double ratio_w = oldwidth * 1d / w;       // 넓이에 대한 비율
 
-                double mpyrate = ratio_h > ratio_w ? ratio_h : ratio_w;      // 비율을 비교해서 큰 값의 비율로 적용한다.
+                double maxratio = ratio_h > ratio_w ? ratio_h : ratio_w;      // 비율을 비교해서 큰 값의 비율로 적용한다.
 
-                if (mpyrate < 1.0)
+                if (maxratio < 1.0)
                 {
                     newheight = oldheight;
                     newwidth = oldwidth;
                 }
                 else
                 {
-                    newheight = Math.Max(1, (int)(oldheight / mpyrate));
-                    newwidth = Math.Max(1, (int)(oldwidth / mpyrate));
+                    newheight = Math.Max(1, (int)(oldheight / maxratio));
+                    newwidth = Math.Max(1, (int)(oldwidth / maxratio));
                 }
 
                 // 섬네일 이미지 생성
-                imgNail = imgUpload.GetThumbnailImage(newwidth, newheight, callb, System.IntPtr.Zero);
+                imgNail = imgUpload.GetThumbnailImage(newwidth, newheight, callback, System.IntPtr.Zero);
 
                 imgNail.Save(newfile, System.Drawing.Imaging.ImageFormat.Jpeg);
 
