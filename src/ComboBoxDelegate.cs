@@ -19,8 +19,8 @@ namespace PelriRia
             //要解决这个问题，需要创建一个delegate函数，通过调用Invoke来调用该delegate函数。 
             if ( comboBox.InvokeRequired)
             {
-                AddItemDelegate __async_d_setCombox = new AddItemDelegate(InnerAddItem);               
-                comboBox.Invoke( __async_d_setCombox ,new object[]{ lists} );
+                AddItemDelegate set = new AddItemDelegate(InnerAddItem);               
+                comboBox.Invoke( set ,new object[]{ lists} );
             }
             else
             {
@@ -52,8 +52,8 @@ namespace PelriRia
             //要解决这个问题，需要创建一个delegate函数，通过调用Invoke来调用该delegate函数。 
             if (comboBox.InvokeRequired)
             {
-                AddColumnDelegate __async_d_setCombox = new AddColumnDelegate(InnerAddColumn);
-                comboBox.Invoke(__async_d_setCombox, new object[] { lists });
+                AddColumnDelegate set = new AddColumnDelegate(InnerAddColumn);
+                comboBox.Invoke(set, new object[] { lists });
             }
             else
             {

@@ -5,11 +5,11 @@ namespace PelriRia
     class ComboxDelegate
     {
 
-        private ComboBox listView = null;
+        private ComboBox comboBox = null;
 
-        public ComboxDelegate(ComboBox _listView)
+        public ComboxDelegate(ComboBox _comboBox)
         {
-            this.listView = _listView;
+            this.comboBox = _comboBox;
         }
 
 
@@ -17,19 +17,19 @@ namespace PelriRia
         /// 向下拉列表添加一項
         /// </summary>
         /// <param name="val"></param>
-        public void AddListViewItem(string val)
+        public void AddItem(string val)
         {
             //消息因为由创建该控件的线程处理，而从其他线程调用控件，所以造成这个异常。 
             //解决方案： 
             //要解决这个问题，需要创建一个delegate函数，通过调用Invoke来调用该delegate函数。 
-            if (listView.InvokeRequired)
+            if (comboBox.InvokeRequired)
             {
-                SetListViewItemCallBack __async_d_setCombox = new SetListViewItemCallBack(AddListViewItem);
-                listView.Invoke(__async_d_setCombox, new object[] { val });
+                AddItemCallBack set = new AddItemCallBack(AddItem);
+                comboBox.Invoke(set, new object[] { val });
             }
             else
             {
-                listView.Items.Add(val);
+                comboBox.Items.Add(val);
             }
         }
 
@@ -38,14 +38,14 @@ namespace PelriRia
             //消息因为由创建该控件的线程处理，而从其他线程调用控件，所以造成这个异常。 
             //解决方案： 
             //要解决这个问题，需要创建一个delegate函数，通过调用Invoke来调用该delegate函数。 
-            if (listView.InvokeRequired)
+            if (comboBox.InvokeRequired)
             {
-                focusCallBack __async_d_setCombox = new focusCallBack(Focus);
-                listView.Invoke(__async_d_setCombox, new object[] {datetime });
+                focusCallBack set = new focusCallBack(Focus);
+                comboBox.Invoke(set, new object[] {datetime });
             }
             else
             {
-               listView.Focus();
+               comboBox.Focus();
             }
         }
 
@@ -54,19 +54,19 @@ namespace PelriRia
             //消息因为由创建该控件的线程处理，而从其他线程调用控件，所以造成这个异常。 
             //解决方案： 
             //要解决这个问题，需要创建一个delegate函数，通过调用Invoke来调用该delegate函数。 
-            if (listView.InvokeRequired)
+            if (comboBox.InvokeRequired)
             {
-                ClearCallBack __async_d_setCombox = new ClearCallBack(Clear);
-                listView.Invoke(__async_d_setCombox, new object[] { });
+                ClearCallBack set = new ClearCallBack(Clear);
+                comboBox.Invoke(set, new object[] { });
             }
             else
             {
-                listView.Items.Clear();
+                comboBox.Items.Clear();
             }
         }
 
         private delegate void ClearCallBack();
-        private delegate void SetListViewItemCallBack(string val);
+        private delegate void AddItemCallBack(string val);
 
         private delegate void focusCallBack(string datetime);
     }
