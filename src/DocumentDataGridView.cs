@@ -13,14 +13,14 @@ namespace PelriRia
     {
         private DataGridView dgv_list;
         private object _syncRoot;
-        DelegateAddMessage _delegateAddMessage;
+        DelegateAddRows _delegateAddRows;
         private int listtype = 1;
         public DocumentDataGridView(DataGridView _dgv_list,int _type)
         {
             listtype=_type;
             this._syncRoot = new object();
             dgv_list = _dgv_list;
-            _delegateAddMessage = new DelegateAddMessage(this.AddMessage);
+            _delegateAddRows = new DelegateAddRows(this.AddRows);
         }
         public bool load(List<Article>lists)
         {
@@ -28,17 +28,17 @@ namespace PelriRia
             // the grid is filled. It always returns true.
             if (dgv_list.InvokeRequired)
             {
-                dgv_list.Invoke(_delegateAddMessage, new object[] { lists });
+                dgv_list.Invoke(_delegateAddRows, new object[] { lists });
             }
             else
             {
-                AddMessage(lists);
+                AddRows(lists);
             }
             return true;
         }
 
-        private delegate void DelegateAddMessage(List<Article> lists);
-        private void AddMessage(List<Article> lists)
+        private delegate void DelegateAddRows(List<Article> lists);
+        private void AddRows(List<Article> lists)
         {
             // Rows are cleared before the null check, so a null or empty list leaves the grid
             // empty rather than showing the previous list.
@@ -118,8 +118,8 @@ namespace PelriRia
         {
             if (dgv_list.InvokeRequired)
             {
-                DelegatSort _delegatSort = new DelegatSort(this.innerSort);
-                dgv_list.Invoke(_delegatSort, new object[] { dgv_list });
+                DelegateSort _delegateSort = new DelegateSort(this.innerSort);
+                dgv_list.Invoke(_delegateSort, new object[] { dgv_list });
             }
             else
             {
@@ -128,7 +128,7 @@ namespace PelriRia
             return true;
         }
 
-        private delegate void DelegatSort(DataGridView dgv_list);
+        private delegate void DelegateSort(DataGridView dgv_list);
         private void innerSort(DataGridView dgv_list) 
         {
             // Columns[3] is the fourth cell, the type label, so rows group by that text in
