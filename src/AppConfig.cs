@@ -238,9 +238,9 @@ namespace PelriRia
                 {
                     // Keys must be valid XML element names. A bad name throws here, the exception
                     // is swallowed, and nothing is saved.
-                    XmlElement rootElement = xmldoc.CreateElement((string)this.sortedList.GetKey(i));
-                    rootElement.InnerText = (string)this.sortedList[this.sortedList.GetKey(i)];
-                    rootNode.AppendChild(rootElement);
+                    XmlElement element = xmldoc.CreateElement((string)this.sortedList.GetKey(i));
+                    element.InnerText = (string)this.sortedList[this.sortedList.GetKey(i)];
+                    rootNode.AppendChild(element);
                 }
                 // Every failure is swallowed, so callers get no sign that the save did not happen.
                 xmldoc.Save(configFileName);
